@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class Attractor : MonoBehaviour
+{
+    [SerializeField] float G = 66.74f;
+    [SerializeField] Rigidbody rocket;
+    Rigidbody pseudoRocket;
+    public bool x = true;
+
+    Rigidbody rb;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        rb = GetComponent<Rigidbody>();
+
+        rocket = FindObjectOfType<Rocket>()?.GetComponent<Rigidbody>();
+        // FindObjectsOfTypeAll also returns inactive objects. At least one PseudoRocket must
+        // exist.
+        pseudoRocket = Resources.FindObjectsOfTypeAll<PseudoRocket>()[0]._rb;
+    }
+
+    void Update()
+    {
+
+    }
+
+    void FixedUpdate()
+    {
+        if (x)
+            Attract(rocket);
+        else
+            Attract(pseudoRocket);
+
+    }
+    void Attract(Rigidbody objToAttract)
+    {
+        Rigidbody rbToAttract = objToAttract;
+
+        Vector3 direction = rb.position - rbToAttract.position;
+        float distance = direction.magnitude;
+
+        // Example: G 66.74, masses 1 and 1, distance 10 gives 0.6674. Distance must be nonzero.
+        float forceMagnitude = G * (rb.mass * rbToAttract.mass) / Mathf.Pow(distance, 2);
+
+        Vector3 force = direction.normalized * forceMagnitude;
+
+        // Adds a constant 1 unit/s² along the body's own up axis on every physics step.
+        rbToAttract.AddForce(objToAttract.transform.up, ForceMode.Acceleration);
+        rbToAttract.AddForce(force, ForceMode.Acceleration);
+
+    }
+}

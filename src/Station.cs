@@ -7,6 +7,8 @@ public class Station : MonoBehaviour
     private GameManager gameManager;
     public SpriteRenderer sprite;
     private bool done;
+    // XP earned by each landing; the hints cost 20 and 50.
+    [SerializeField] private float xpReward = 25f;
     /// <summary>
     /// Only RocketHasLanded sets this to true in this class.
     /// </summary>
@@ -47,6 +49,7 @@ public class Station : MonoBehaviour
         // CheckIfLevelCompleted again.
         done =  true;
         sprite.color = Color.green;
+        ScoreBoard.Instance.SetXP(xpReward);
         gameManager.CheckIfLevelCompleted();
     }
 }

@@ -98,7 +98,7 @@ public class SettingsTests : SceneTest
             Vector3 scale = stars[i].transform.localScale;
             Assert.InRange(scale.x, 1, stars[i].GetComponent<RandomSize>().multiplierMax);
             Assert.Equal(scale.x, scale.y);
-            float angle = (float)(System.Math.Acos(System.Math.Min(1, Vector3.Dot(before[i], stars[i].transform.up))) * Mathf.Rad2Deg);
+            float angle = (float)(System.Math.Acos(System.Math.Min(1, Vector3.Dot(before[i], stars[i].transform.up))) * 180 / System.Math.PI);
             Assert.InRange(angle, 0, stars[i].GetComponent<RandomRotation>().rotationSpeedMax + 0.1f);
             spun += angle;
         }

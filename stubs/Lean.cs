@@ -5,14 +5,14 @@ using UnityEngine;
 
 namespace Lean.Transition
 {
-    public enum LeanEase { Linear, Smooth }
+    public enum LeanEase { Smooth }
 
     public static class LeanTransitionExtensions
     {
         // Moves localPosition from where it is when the transition starts to position over duration seconds.
         public static Transform localPositionTransition(this Transform target, Vector3 position, float duration, LeanEase ease)
         {
-            LeanTransition.Add(target, position, duration, ease);
+            LeanTransition.Add(target, position, duration);
             return target;
         }
 
@@ -32,7 +32,6 @@ namespace Lean.Transition
             internal Vector3 from, to;
             internal float duration;
             internal double elapsed;
-            internal LeanEase ease;
             internal List<Move> after;
             internal bool begun, done;
         }
@@ -40,10 +39,10 @@ namespace Lean.Transition
         static readonly List<Move> moves = new List<Move>();
         static readonly Dictionary<Transform, List<Move>> joins = new Dictionary<Transform, List<Move>>();
 
-        internal static void Add(Transform target, Vector3 position, float duration, LeanEase ease)
+        internal static void Add(Transform target, Vector3 position, float duration)
         {
             if (!joins.Remove(target, out List<Move> after)) after = new List<Move>();
-            moves.Add(new Move { target = target, to = position, duration = duration, ease = ease, after = after });
+            moves.Add(new Move { target = target, to = position, duration = duration, after = after });
         }
 
         internal static void Join(Transform target)
@@ -65,7 +64,7 @@ namespace Lean.Transition
                 if (m.target == null) { m.done = true; continue; }
                 m.elapsed += deltaTime;
                 float progress = m.elapsed >= m.duration - 1e-5 ? 1f : (float)(m.elapsed / m.duration);
-                float eased = m.ease == LeanEase.Smooth ? progress * progress * (3 - 2 * progress) : progress;
+                float eased = progress * progress * (3 - 2 * progress);
                 m.target.localPosition = Vector3.Lerp(m.from, m.to, eased);
                 m.done = progress >= 1f;
             }

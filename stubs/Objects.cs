@@ -30,14 +30,12 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         // Done at the end of the frame, as in Unity.
         public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.pendingDestroys.Add(obj); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         // One scene only, so there is nothing to keep.
         public static void DontDestroyOnLoad(Object target) { }
-        public static T Instantiate<T>(T original) where T : Object { return Engine.Clone(original, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Engine.Clone(original, position, rotation); }
         public static T FindObjectOfType<T>() where T : Object { return Engine.Find<T>(false).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Find<T>(false).ToArray(); }
@@ -49,7 +47,6 @@ namespace UnityEngine
         internal bool active = true;
         readonly Transform ownTransform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
 
         public GameObject(string name, params Type[] components)
@@ -142,11 +139,10 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
-        public override string name { get { return owner.name; } set { owner.name = value; } }
+        public override string name { get { return owner.name; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
     }
 
     public class Behaviour : Component
@@ -460,15 +456,15 @@ namespace UnityEngine
         }
 
         // Instantiate: a deep copy of the hierarchy, references into it pointed at the copies.
-        internal static T Clone<T>(T original, Vector3? position, Quaternion? rotation) where T : Object
+        internal static T Clone<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (Object.IsNull(source)) throw new ArgumentException("Instantiate: the original is null or not a GameObject or component");
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CopyTree(source, null, map);
             copy.name = source.name + "(Clone)";
-            copy.transform.localPosition = position ?? source.transform.position;
-            copy.transform.localRotation = rotation ?? source.transform.rotation;
+            copy.transform.localPosition = position;
+            copy.transform.localRotation = rotation;
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
             if (started) AwakenTree(copy);

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Acceleration, VelocityChange }
 
     public class Rigidbody : Component
     {
@@ -18,15 +18,13 @@ namespace UnityEngine
         // The transform's world position.
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
-        // Force and Acceleration act over the next step; Impulse and VelocityChange at once.
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        // Acceleration acts over the next step; VelocityChange at once.
+        public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
             switch (mode)
             {
-                case ForceMode.Force: acceleration += force / mass; break;
                 case ForceMode.Acceleration: acceleration += force; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
                 case ForceMode.VelocityChange: velocity += force; break;
             }
         }
@@ -34,22 +32,14 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        bool enabledValue = true;
-
         public bool isTrigger { get; set; }
-        public bool enabled
-        {
-            get { return enabledValue; }
-            set { enabledValue = value; if (!value) PhysicsWorld.ForgetUnusable(); }
-        }
     }
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
 
-        internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
+        internal Vector3 WorldCenter { get { return transform.position; } }
 
         internal float WorldRadius
         {
@@ -66,7 +56,7 @@ namespace UnityEngine
         // Pairs of colliders overlapping since the last enter; a pair leaves when it stops.
         internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
-        static bool Usable(Collider c) { return !c.destroyed && c.enabled && c.gameObject.activeInHierarchy; }
+        static bool Usable(Collider c) { return !c.destroyed && c.gameObject.activeInHierarchy; }
 
         internal static void ForgetUnusable() { contacts.RemoveWhere(pair => !Usable(pair.Item1) || !Usable(pair.Item2)); }
 

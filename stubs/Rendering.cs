@@ -61,7 +61,8 @@ namespace UnityEngine
     {
         readonly List<Vector3> points = new List<Vector3>();
 
-        public float minVertexDistance { get; set; } = 0.1f;
+        const float MinVertexDistance = 0.1f;
+
         public int positionCount { get { return points.Count; } }
         public Vector3 GetPosition(int index) { return points[index]; }
         public void Clear() { points.Clear(); }
@@ -70,7 +71,7 @@ namespace UnityEngine
         {
             if (!enabled || !gameObject.activeInHierarchy) return;
             Vector3 p = transform.position;
-            if (points.Count == 0 || Vector3.Distance(p, points[points.Count - 1]) > minVertexDistance) points.Add(p);
+            if (points.Count == 0 || Vector3.Distance(p, points[points.Count - 1]) > MinVertexDistance) points.Add(p);
         }
     }
 
@@ -144,14 +145,12 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get { return 1920; } }
         public static int height { get { return 1080; } }
     }
 
     public static class Application
     {
         public static event Action quitting;
-        public static bool isPlaying { get { return true; } }
 
         // Raises quitting; PlayerPrefs are saved on quit, as in Unity.
         public static void Quit()
@@ -170,18 +169,14 @@ namespace UnityEngine
         // Stand-in only, not Unity's: setting it loads that file if it exists; Save writes to it.
         public static string FilePath
         {
-            get { return filePath; }
             set { filePath = value; if (value != null && File.Exists(value)) Load(value); }
         }
 
         public static void SetInt(string key, int value) { values[key] = value; }
         public static void SetFloat(string key, float value) { values[key] = value; }
-        public static void SetString(string key, string value) { values[key] = value; }
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
 
         // One key a line: type, key and value separated by tabs.
@@ -189,7 +184,7 @@ namespace UnityEngine
         {
             if (filePath == null) return;
             var lines = values.Select(pair => string.Join("\t",
-                pair.Value is int ? "int" : pair.Value is float ? "float" : "string",
+                pair.Value is int ? "int" : "float",
                 Escape(pair.Key),
                 Escape(Convert.ToString(pair.Value, CultureInfo.InvariantCulture))));
             File.WriteAllLines(filePath, lines);
@@ -205,7 +200,6 @@ namespace UnityEngine
                 string key = Unescape(parts[1]), text = Unescape(parts[2]);
                 if (parts[0] == "int") values[key] = int.Parse(text, CultureInfo.InvariantCulture);
                 else if (parts[0] == "float") values[key] = float.Parse(text, CultureInfo.InvariantCulture);
-                else values[key] = text;
             }
         }
 
@@ -247,8 +241,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     // AddComponent adds the required component first when the object lacks it, as in Unity.

@@ -15,8 +15,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke()
         {
@@ -33,8 +31,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -58,7 +54,7 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
     // The value is always kept in [minValue, maxValue]; onValueChanged is raised whenever it changes.
@@ -68,7 +64,7 @@ namespace UnityEngine.UI
 
         float min, max = 1, current;
 
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public SliderEvent onValueChanged { get; } = new SliderEvent();
         public float minValue { get { return min; } set { if (min == value) return; min = value; Set(current); } }
         public float maxValue { get { return max; } set { if (max == value) return; max = value; Set(current); } }
         public float value { get { return current; } set { Set(value); } }
@@ -88,7 +84,7 @@ namespace UnityEngine.UI
 
         bool on = true;
 
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public ToggleEvent onValueChanged { get; } = new ToggleEvent();
         public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(on); } }
     }
 
@@ -98,7 +94,7 @@ namespace UnityEngine.UI
         public class SubmitEvent : UnityEvent<string> { }
 
         public string text { get; set; } = "";
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        public SubmitEvent onEndEdit { get; } = new SubmitEvent();
     }
 
     public class Graphic : MonoBehaviour

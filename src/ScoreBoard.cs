@@ -201,6 +201,7 @@ public class ScoreBoard : MonoBehaviour
         // A saved 0 counts as no best time, so the first finish always sets it.
         if(bestTime == 0){
             bestTime = roundTime; // if it is zero set the best time to the derived time (mostly for new users and new levels)
+            PlayerPrefs.SetFloat("BestTime"+i, bestTime);
         }
         // The rounded time is compared, so a lower time only counts if it differs after rounding
         // to 2 decimals.

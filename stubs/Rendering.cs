@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -185,8 +184,8 @@ namespace UnityEngine
             if (filePath == null) return;
             var lines = values.Select(pair => string.Join("\t",
                 pair.Value is int ? "int" : "float",
-                Escape(pair.Key),
-                Escape(Convert.ToString(pair.Value, CultureInfo.InvariantCulture))));
+                pair.Key,
+                Convert.ToString(pair.Value, CultureInfo.InvariantCulture)));
             File.WriteAllLines(filePath, lines);
         }
 
@@ -197,24 +196,10 @@ namespace UnityEngine
             {
                 string[] parts = line.Split('\t');
                 if (parts.Length != 3) continue;
-                string key = Unescape(parts[1]), text = Unescape(parts[2]);
+                string key = parts[1], text = parts[2];
                 if (parts[0] == "int") values[key] = int.Parse(text, CultureInfo.InvariantCulture);
                 else if (parts[0] == "float") values[key] = float.Parse(text, CultureInfo.InvariantCulture);
             }
-        }
-
-        static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-
-        static string Unescape(string s)
-        {
-            var result = new StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                if (s[i] != '\\' || i + 1 == s.Length) { result.Append(s[i]); continue; }
-                char next = s[++i];
-                result.Append(next == 't' ? '\t' : next == 'n' ? '\n' : next == 'r' ? '\r' : next);
-            }
-            return result.ToString();
         }
     }
 

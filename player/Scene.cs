@@ -185,7 +185,7 @@ public static class Scene
             Place(Make("Waypoint" + k, waypoints), (pad.x + target.x) / 2, (pad.y + target.y) / 2, -80);
         }
 
-        Rocket rocket = BuildPlanets();
+        BuildPlanets();
 
         SpaceManager space = Make("Space", null, typeof(SpaceManager)).GetComponent<SpaceManager>();
         space.scrollDirection = ScrollDirection.LeftToRight;
@@ -201,18 +201,6 @@ public static class Scene
         }
         GameObject arrow = Make("Arrow", null, typeof(SpriteRenderer), typeof(RepeatFromCode), typeof(Billboard));
         arrow.GetComponent<SpriteRenderer>().sprite = Sprite.Create("Arrow");
-
-        // Inspector references.
-        gameManager.audioManager = audioManager;
-        gameManager.howToContainer = howToContainer;
-        SetField(gameManager, "tutToggle", tutorialToggle);
-        SetField(gameManager, "rocket", rocket);
-        canvasManager.Thrust = thrust;
-        canvasManager.Rotation = rotation;
-        SetField(canvasManager, "directionLine", rocket.GetComponentInChildren<LineRenderer>());
-        SetField(volume.GetComponent<VolControl>(), "volumeSlider", volumeSlider);
-        SetField(tutorial, "fadePanel", fadePanel.GetComponent<SpriteRenderer>());
-        SetField(labels, "backBtn", labelsBack);
 
         // The scene's UI events.
         launch.onClick.AddListener(gameManager.LaunchRocket);
@@ -250,7 +238,7 @@ public static class Scene
     }
 
     // Planets, moons, stations, field lines, the wormhole, the black hole, the pads and the rocket.
-    static Rocket BuildPlanets()
+    static void BuildPlanets()
     {
         Transform planets = Make("Planets", null, typeof(PlanetsController)).transform;
         var made = new Dictionary<string, GameObject>();
@@ -294,8 +282,6 @@ public static class Scene
             fLines.sinks = new[] { new Vector3(body.x + body.radius, body.y, 0) };
             SetField(fLines, "nextX", new Vector3(body.x - body.radius, body.y + 0.3f, 0));
             SetField(fLines, "nextY", new Vector3(body.x + body.radius, body.y - 0.3f, 0));
-            SetField(fLines, "color", new Color(0.4f, 0.7f, 1f, 0.6f));
-            SetField(fLines, "shader", Shader.Find("Sprites/Default"));
             lines.SetActive(false);
         }
 
@@ -339,7 +325,6 @@ public static class Scene
             }
         }
         wormHole.SetActive(false);
-        return rocket.GetComponent<Rocket>();
     }
 
     static Vector2 StationOf(int level)

@@ -83,7 +83,6 @@ namespace UnityEngine
     public class Shader : Object
     {
         Shader() { }
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Sprite : Object

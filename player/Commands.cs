@@ -238,13 +238,14 @@ public static class Commands
         }
     }
 
-    // What a person sees: the active UI, the rocket and the probe, the camera, the level and the XP.
+    // What a person sees: the active UI on the screen, what the cameras draw, the rocket and the
+    // probe, the camera, the level and the XP.
     public static string Show()
     {
         var s = new StringBuilder();
         foreach (GameObject go in Engine.Objects)
         {
-            if (!go.activeInHierarchy || go.GetComponent<RectTransform>() == null)
+            if (!go.activeInHierarchy || go.GetComponent<RectTransform>() == null || OffScreen(go))
             {
                 continue;
             }
@@ -273,6 +274,20 @@ public static class Commands
             {
                 s.AppendLine(go.name + ": button" + Usable(button));
             }
+            Image image = go.GetComponent<Image>();
+            string look = image == null || !image.enabled || image.color.a < 0.01f ? "" : Name(image.sprite) + Look(go.transform, image.color)
+                + (image.fillAmount < 1 ? ", fill " + Number(image.fillAmount) : "");
+            if (look != "")
+            {
+                s.AppendLine(go.name + ": image" + look);
+            }
+        }
+        foreach (GameObject go in Engine.Objects)
+        {
+            if (go.activeInHierarchy && go.GetComponent<RectTransform>() == null)
+            {
+                Draw(s, go);
+            }
         }
         Rocket rocket = Resources.FindObjectsOfTypeAll<Rocket>().Length > 0 ? Resources.FindObjectsOfTypeAll<Rocket>()[0] : null;
         if (rocket != null)
@@ -295,6 +310,75 @@ public static class Commands
         return s.ToString();
     }
 
+    // A world object as a camera draws it: its sprite, its line or trail, the field lines of an
+    // FLines object summed up, or, for a camera other than the main one, where it is.
+    static void Draw(StringBuilder s, GameObject go)
+    {
+        SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+        if (sprite != null && sprite.enabled && sprite.color.a >= 0.01f)
+        {
+            s.AppendLine(go.name + ": sprite" + Name(sprite.sprite) + " at " + go.transform.position + Look(go.transform, sprite.color));
+        }
+        LineRenderer line = go.GetComponent<LineRenderer>();
+        if (line != null && line.enabled && go.transform.parent.GetComponent<FLines>() == null)
+        {
+            var points = new List<Vector3>();
+            for (int i = 0; i < line.positionCount; i++)
+            {
+                points.Add(line.useWorldSpace ? line.GetPosition(i) : go.transform.TransformPoint(line.GetPosition(i)));
+            }
+            s.AppendLine(go.name + " of " + go.transform.parent.name + ":" + Path(points));
+        }
+        TrailRenderer trail = go.GetComponent<TrailRenderer>();
+        if (trail != null && trail.enabled && trail.positionCount > 1)
+        {
+            var points = new List<Vector3>();
+            for (int i = 0; i < trail.positionCount; i++)
+            {
+                points.Add(trail.GetPosition(i));
+            }
+            s.AppendLine(go.name + " of " + go.transform.parent.name + ":" + Path(points));
+        }
+        if (go.GetComponent<FLines>() != null)
+        {
+            int lines = 0, count = 0;
+            foreach (LineRenderer fieldLine in go.GetComponentsInChildren<LineRenderer>(false))
+            {
+                lines += fieldLine.enabled ? 1 : 0;
+                count += fieldLine.enabled ? fieldLine.positionCount : 0;
+            }
+            s.AppendLine(go.name + " of " + go.transform.parent.name + ": " + lines + " field lines, " + count + " points");
+        }
+        Camera camera = go.GetComponent<Camera>();
+        if (camera != null && camera.enabled && camera != Camera.main)
+        {
+            s.AppendLine(go.name + ": camera at " + go.transform.position);
+        }
+    }
+
+    static string Path(List<Vector3> points)
+    {
+        float length = 0;
+        for (int i = 1; i < points.Count; i++)
+        {
+            length += Vector3.Distance(points[i - 1], points[i]);
+        }
+        return " " + points.Count + " points from " + points[0] + " to " + points[points.Count - 1] + ", length " + Number(length);
+    }
+
+    static string Name(Sprite sprite)
+    {
+        return sprite != null ? " " + sprite.name : "";
+    }
+
+    // What differs from plain: the colour when not white, the scale, the angle.
+    static string Look(Transform t, Color color)
+    {
+        return (color.Equals(Color.white) ? "" : ", colour " + color)
+            + (t.lossyScale == Vector3.one ? "" : ", scale " + t.lossyScale)
+            + (t.eulerAngles == Vector3.zero ? "" : ", angle " + t.eulerAngles);
+    }
+
     static string Body(GameObject go, string held)
     {
         Rigidbody rb = go.GetComponent<Rigidbody>();
@@ -312,14 +396,21 @@ public static class Commands
         return value.ToString("0.##", CultureInfo.InvariantCulture);
     }
 
-    // Among the active objects with that name, the first one the command can use, else the first one.
+    // Among the active objects with that name on the screen, the first one the command can use,
+    // else the first one.
     static GameObject Find(string name, Func<GameObject, bool> usable)
     {
         GameObject first = null;
+        bool offScreen = false;
         foreach (GameObject go in Engine.Objects)
         {
             if (go.name != name || !go.activeInHierarchy)
             {
+                continue;
+            }
+            if (OffScreen(go))
+            {
+                offScreen = true;
                 continue;
             }
             if (usable(go))
@@ -333,9 +424,25 @@ public static class Commands
         }
         if (first == null)
         {
-            Console.WriteLine("No active object named '" + name + "'");
+            Console.WriteLine(offScreen ? name + " can't be reached: its panel is off the screen" : "No active object named '" + name + "'");
         }
         return first;
+    }
+
+    // On a panel the game has slid nearer its hidden spot than its shown one.
+    static bool OffScreen(GameObject go)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            foreach (var slide in Scene.Slides)
+            {
+                if (slide.panel == t && (slide.panel.anchoredPosition - slide.hidden).sqrMagnitude < (slide.panel.anchoredPosition - slide.shown).sqrMagnitude)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
     }
 
     // A world object Unity would send the mouse message to: a collider and a behaviour with that method.

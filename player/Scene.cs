@@ -71,9 +71,14 @@ public static class Scene
         "Mission 10: home to Earth.",
     };
 
+    // The panels the scripts slide, with the anchored positions they compute for them from the
+    // heights set below: shown, then hidden.
+    public static readonly List<(RectTransform panel, Vector2 shown, Vector2 hidden)> Slides = new List<(RectTransform, Vector2, Vector2)>();
+
     public static void Build()
     {
         Engine.Reset();
+        Slides.Clear();
 
         GameManager gameManager = Make("GameManager", null, typeof(GameManager)).GetComponent<GameManager>();
         AudioManager audioManager = Make("AudioManager", null, typeof(AudioManager)).GetComponent<AudioManager>();
@@ -150,6 +155,11 @@ public static class Scene
         ((RectTransform)learnMoreContainer.transform).sizeDelta = new Vector2(400, 1);
         MakeText("LearnMoreText", learnMoreContainer.transform, "Gravity pulls harder the closer and heavier a planet is.");
         Button closeLearnMore = MakeButton("CloseLearnMore", learnMoreContainer.transform);
+        Slides.Add(((RectTransform)menu.transform, Vector2.zero, new Vector2(0, 5)));
+        Slides.Add(((RectTransform)panel, Vector2.zero, new Vector2(0, -5)));
+        Slides.Add(((RectTransform)hintsContainer, new Vector2(0, 50), new Vector2(0, 5 - 50)));
+        Slides.Add(((RectTransform)howToContainer.transform, Vector2.zero, new Vector2(0, -1)));
+        Slides.Add(((RectTransform)learnMoreContainer.transform, Vector2.zero, new Vector2(0, -1)));
 
         GameObject fadePanel = Make("FadePanel", null, typeof(SpriteRenderer));
         fadePanel.GetComponent<SpriteRenderer>().color = new Color(0, 0, 0, 0);
@@ -233,8 +243,8 @@ public static class Scene
         }
 
         Engine.StartScene();
-        // The first frame (the Starts) runs before a person can do anything.
-        Engine.Frame();
+        // The first second (the Starts, the menu sliding in) runs before a person can do anything.
+        Engine.Run(1);
     }
 
     // Planets, moons, stations, field lines, the wormhole, the black hole, the pads and the rocket.

@@ -80,7 +80,7 @@ namespace UnityEngine
             if (direction.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(direction, worldUp);
         }
 
-        internal Vector3 TransformPoint(Vector3 point)
+        public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = localPositionValue + localRotationValue * Vector3.Scale(localScaleValue, point);
             return parentTransform is null ? p : parentTransform.TransformPoint(p);
@@ -333,6 +333,8 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Color(from.r + (to.r - from.r) * t, from.g + (to.g - from.g) * t, from.b + (to.b - from.b) * t, from.a + (to.a - from.a) * t);
         }
+
+        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F2}, {1:F2}, {2:F2}, {3:F2})", r, g, b, a); }
 
     }
 

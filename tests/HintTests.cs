@@ -52,7 +52,7 @@ public class HintTests : SceneTest
     {
         PlayLevel(1);
         PseudoRocket probe = Find<PseudoRocket>();
-        Run("click Hints", "click TrajectoryHint", "wait 2.5");
+        Run("click Hints", "wait 0.5", "click TrajectoryHint", "wait 2.5");
         Assert.True(Active("NeedMoreXP"));
         Assert.False(probe.gameObject.activeSelf);
         Run("wait 1");
@@ -61,7 +61,7 @@ public class HintTests : SceneTest
 
         Land(14, -24, 14);
         Assert.Equal(25, ScoreBoard.Instance.xp);
-        Run("set Thrust 14", "set Rotation 3", "click Hints", "click TrajectoryHint", "wait 1");
+        Run("set Thrust 14", "set Rotation 3", "click Hints", "wait 0.5", "click TrajectoryHint", "wait 1");
         Assert.Equal(5, ScoreBoard.Instance.xp);
         Assert.True(probe._addThrust);
         Assert.False(Named<Button>("Hints").interactable);
@@ -96,7 +96,7 @@ public class HintTests : SceneTest
     {
         PlayLevel(1);
         Land(14, -24, 14);
-        Run("click Hints", "click FieldLinesHint");
+        Run("click Hints", "wait 0.5", "click FieldLinesHint");
         Assert.True(Active("NeedMoreXP"));
         Assert.Equal(25, ScoreBoard.Instance.xp);
         Assert.False(Find<FLines>().gameObject.activeSelf);
@@ -104,7 +104,7 @@ public class HintTests : SceneTest
         Run("wait 3", "click Hints");
         Land(14, 3, 20);
         Assert.Equal(50, ScoreBoard.Instance.xp);
-        Run("click Hints", "click FieldLinesHint", "wait 0.5");
+        Run("click Hints", "wait 0.5", "click FieldLinesHint", "wait 0.5");
         Assert.Equal(0, ScoreBoard.Instance.xp);
         string[] level3 = { "Earth", "Moon", "Mars", "Venus", "Sun", "Mercury" };
         var before = new List<Vector3>();

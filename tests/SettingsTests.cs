@@ -52,7 +52,7 @@ public class SettingsTests : SceneTest
         AudioSource music = new[] { Source("Music1"), Source("Music2") }.Single(s => s.isPlaying);
         float length = music.clip.length;
 
-        Assert.DoesNotContain("Sound: Music", Run("wait " + (length + 1.5f)));
+        Assert.DoesNotContain("Sound: Music", Run("wait " + (length + 0.5f)));
         Assert.False(music.isPlaying);
         Assert.Matches("Sound: Music[12]", Run("wait 1"));
 
@@ -110,15 +110,15 @@ public class SettingsTests : SceneTest
     {
         Transform arrow = Named<RepeatFromCode>("Arrow").transform;
         Run("wait 0.5");
-        Assert.InRange(arrow.localPosition.y, 0.3f, 0.7f);
+        Assert.InRange(arrow.localPosition.y, -0.2f, 0.2f);
         Run("wait 0.5");
-        Assert.Equal(1, arrow.localPosition.y, 1);
-        Run("wait 1");
         Assert.Equal(-1, arrow.localPosition.y, 1);
         Run("wait 1");
         Assert.Equal(1, arrow.localPosition.y, 1);
         Run("wait 1");
         Assert.Equal(-1, arrow.localPosition.y, 1);
+        Run("wait 1");
+        Assert.Equal(1, arrow.localPosition.y, 1);
         Assert.Equal(0, arrow.localPosition.x);
     }
 

@@ -322,22 +322,12 @@ public static class Commands
         LineRenderer line = go.GetComponent<LineRenderer>();
         if (line != null && line.enabled && go.transform.parent.GetComponent<FLines>() == null)
         {
-            var points = new List<Vector3>();
-            for (int i = 0; i < line.positionCount; i++)
-            {
-                points.Add(line.useWorldSpace ? line.GetPosition(i) : go.transform.TransformPoint(line.GetPosition(i)));
-            }
-            s.AppendLine(go.name + " of " + go.transform.parent.name + ":" + Path(points));
+            s.AppendLine(go.name + " of " + go.transform.parent.name + ":" + Path(line.positionCount, i => line.useWorldSpace ? line.GetPosition(i) : go.transform.TransformPoint(line.GetPosition(i))));
         }
         TrailRenderer trail = go.GetComponent<TrailRenderer>();
         if (trail != null && trail.enabled && trail.positionCount > 1)
         {
-            var points = new List<Vector3>();
-            for (int i = 0; i < trail.positionCount; i++)
-            {
-                points.Add(trail.GetPosition(i));
-            }
-            s.AppendLine(go.name + " of " + go.transform.parent.name + ":" + Path(points));
+            s.AppendLine(go.name + " of " + go.transform.parent.name + ":" + Path(trail.positionCount, trail.GetPosition));
         }
         if (go.GetComponent<FLines>() != null)
         {
@@ -356,14 +346,15 @@ public static class Commands
         }
     }
 
-    static string Path(List<Vector3> points)
+    // The count of world points, the ends and the length along them.
+    static string Path(int count, Func<int, Vector3> point)
     {
         float length = 0;
-        for (int i = 1; i < points.Count; i++)
+        for (int i = 1; i < count; i++)
         {
-            length += Vector3.Distance(points[i - 1], points[i]);
+            length += Vector3.Distance(point(i - 1), point(i));
         }
-        return " " + points.Count + " points from " + points[0] + " to " + points[points.Count - 1] + ", length " + Number(length);
+        return " " + count + " points from " + point(0) + " to " + point(count - 1) + ", length " + Number(length);
     }
 
     static string Name(Sprite sprite)

@@ -155,11 +155,12 @@ public static class Scene
         ((RectTransform)learnMoreContainer.transform).sizeDelta = new Vector2(400, 1);
         MakeText("LearnMoreText", learnMoreContainer.transform, "Gravity pulls harder the closer and heavier a planet is.");
         Button closeLearnMore = MakeButton("CloseLearnMore", learnMoreContainer.transform);
-        Slides.Add(((RectTransform)menu.transform, Vector2.zero, new Vector2(0, 5)));
-        Slides.Add(((RectTransform)panel, Vector2.zero, new Vector2(0, -5)));
-        Slides.Add(((RectTransform)hintsContainer, new Vector2(0, 50), new Vector2(0, 5 - 50)));
-        Slides.Add(((RectTransform)howToContainer.transform, Vector2.zero, new Vector2(0, -1)));
-        Slides.Add(((RectTransform)learnMoreContainer.transform, Vector2.zero, new Vector2(0, -1)));
+        float menuHeight = ((RectTransform)menu.transform).rect.height, infoHeight = ((RectTransform)howToContainer.transform).rect.height;
+        Slides.Add(((RectTransform)menu.transform, Vector2.zero, new Vector2(0, menuHeight)));
+        Slides.Add(((RectTransform)panel, Vector2.zero, new Vector2(0, -menuHeight)));
+        Slides.Add(((RectTransform)hintsContainer, new Vector2(0, 50), new Vector2(0, menuHeight - 50)));
+        Slides.Add(((RectTransform)howToContainer.transform, Vector2.zero, new Vector2(0, -infoHeight)));
+        Slides.Add(((RectTransform)learnMoreContainer.transform, Vector2.zero, new Vector2(0, -infoHeight)));
 
         GameObject fadePanel = Make("FadePanel", null, typeof(SpriteRenderer));
         fadePanel.GetComponent<SpriteRenderer>().color = new Color(0, 0, 0, 0);

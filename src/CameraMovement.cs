@@ -9,21 +9,21 @@ public class CameraMovement : MonoBehaviour
     void Start()
     {
         // Needs SpaceManager.instance to be set, which happens in SpaceManager.Start. cameraSpeed
-        // must be nonzero. Dividing by it makes cameraSpeed * currentScrollPosition equal the
-        // starting coordinate for LeftToRight and DownToUp.
+        // must be nonzero. Dividing by it makes the target in Update equal the starting
+        // coordinate; RightToLeft and UpToDown negate it there, so they negate it here too.
         switch (SpaceManager.instance.scrollDirection)
         {
             case ScrollDirection.LeftToRight:
                 currentScrollPosition = transform.position.x / cameraSpeed;
                 break;
             case ScrollDirection.RightToLeft:
-                currentScrollPosition = transform.position.x / cameraSpeed;
+                currentScrollPosition = -transform.position.x / cameraSpeed;
                 break;
             case ScrollDirection.DownToUp:
                 currentScrollPosition = transform.position.y / cameraSpeed;
                 break;
             case ScrollDirection.UpToDown:
-                currentScrollPosition = transform.position.y / cameraSpeed;
+                currentScrollPosition = -transform.position.y / cameraSpeed;
                 break;
             default:
                 break;

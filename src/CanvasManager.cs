@@ -299,13 +299,17 @@ public class CanvasManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Called from input-field events; float.Parse throws on empty or non-numeric text.
+    /// Called from input-field events; empty or non-numeric text gives the slider's value back.
     /// </summary>
     public void SetSliderValueFromText(int x)
     {
         switch (x)
         {
             case 0:
+                if (!float.TryParse(_thrustText.text, out _))
+                {
+                    _thrustText.text = Thrust.value.ToString();
+                }
                 if (Thrust.value != float.Parse(_thrustText.text))
                 {
                     // Typed thrust is clamped to [minThrust, maxThrust] by rewriting the field
@@ -324,6 +328,10 @@ public class CanvasManager : MonoBehaviour
                 }
                 break;
             case 1:
+                if (!float.TryParse(_rotationValueText.text, out _))
+                {
+                    _rotationValueText.text = Rotation.value.ToString();
+                }
                 if (Rotation.value != float.Parse(_rotationValueText.text))
                 {
                     // Typed rotation is clamped to [-90, 90] degrees.

@@ -17,6 +17,8 @@ public class GameManager : MonoBehaviour
 
     [SerializeField]
     Rocket rocket;
+    // The rocket's scale at the start, which scene 0 gives back after levels 3, 4 and 8 change it.
+    Vector3 rocketScale;
     
     public int sceneIndex;
 
@@ -43,6 +45,7 @@ public class GameManager : MonoBehaviour
         planetsController = FindObjectOfType<PlanetsController>();
         launchPads = planetsController.GetLaunchPads();
         rocket = FindObjectOfType<Rocket>();
+        rocketScale = rocket.transform.localScale;
 
         ActivateScene(sceneIndex);
     }
@@ -56,7 +59,10 @@ public class GameManager : MonoBehaviour
         {
             case 0: // loading Earth (first scene)
                 planetsController.TogglePlanet(new[] { "Earth" }, true);
+                // Levels 9 and 10 leave the Sun and Mercury on.
+                planetsController.TogglePlanet(new[] { "Sun", "Mercury" }, false);
                 planetsController.ToggleStation("Earth" , false);              
+                rocket.transform.localScale = rocketScale;
                 break;
             case 1: // second scene loads
                 

@@ -157,7 +157,7 @@ public class Labels : MonoBehaviour
                 {
                     label.color = new Color(label.color.r, label.color.g, label.color.b, Mathf.Lerp(label.color.a, 0f, Time.deltaTime * fadeSpeed));
                     label.transform.GetComponentInChildren<Image>().color = new Color(label.color.r, label.color.g, label.color.b, Mathf.Lerp(label.color.a, 0f, Time.deltaTime * fadeSpeed));
-                    label.transform.GetComponentInChildren<Text>().color = new Color(label.color.r, label.color.g, label.color.b, Mathf.Lerp(label.color.a, 0f, Time.deltaTime * fadeSpeed));
+                    label.transform.GetChild(1).GetComponent<Text>().color = new Color(label.color.r, label.color.g, label.color.b, Mathf.Lerp(label.color.a, 0f, Time.deltaTime * fadeSpeed));
                     // The other label's description is hidden at once rather than faded.
                     label.transform.parent.GetComponent<Text>().color = new Color(label.color.r, label.color.g, label.color.b, 0);
                 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -112,7 +113,7 @@ public class ScoreBoard : MonoBehaviour
         if (RunTimer){ // if the timer is to run
             time = time+Time.deltaTime; // update the time
             // tempText[0] is the whole-seconds part of the time, e.g. "12.347" gives "12".
-            tempText = time.ToString().Split('.'); // split the time into fractional part (to allow for displaying the 
+            tempText = time.ToString(CultureInfo.InvariantCulture).Split('.'); // split the time into fractional part (to allow for displaying the 
             //w/o fractions)
             
             //set text component values
@@ -175,7 +176,9 @@ public class ScoreBoard : MonoBehaviour
         float roundTime = (Mathf.Round(time*100f))/100f; // round off the time to 2 decimal places
         xpText.text = "Total XP: "+xp;
         // Shows the whole seconds and the first fractional digit, e.g. "12.347" is shown as
-        // "12.3".
+        // "12.3". Split from the time itself, so that a whole time or a timer that never ran
+        // still has a fraction.
+        tempText = time.ToString("0.0#######", CultureInfo.InvariantCulture).Split('.');
         timeText.text = "Time Taken: " +tempText[0]+"."+tempText[1].ToCharArray()[0];
         currentXP.text = "XP Gained: "+ currentLevelXP;
         PlayerPrefs.SetFloat("Time"+i, roundTime); // save the roudned off time

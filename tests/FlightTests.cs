@@ -172,6 +172,7 @@ public class FlightTests : SceneTest
         Assert.Equal(0, Find<GameManager>().sceneIndex);
         Assert.Equal(0, ScoreBoard.Instance.xp);
         Assert.True(OnPad(0));
+        Assert.False(Named<Attractor>("Sun").gameObject.activeSelf || Named<Attractor>("Mercury").gameObject.activeSelf);
         Run("wait 1");
         Assert.True(Named<Transform>("Menu").gameObject.activeSelf);
         Assert.True(Named<Button>("Start").interactable);
@@ -200,6 +201,10 @@ public class FlightTests : SceneTest
     [Fact]
     public void TimerAndXPShowOnlyWhileTheTimerRuns()
     {
+        // On a device that writes a comma for the decimal point.
+        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
         GameObject timer = Named<Text>("Timer").gameObject;
         Text experience = Named<Text>("Experience");
         Run("click Start", "click Continue");
@@ -211,7 +216,8 @@ public class FlightTests : SceneTest
         Run("wait 2");
         Assert.Equal(shown + 2, int.Parse(timer.GetComponent<Text>().text));
         Launch(14, -24);
-        FlyUntil(() => !Rocket.activeSelf);
+        Assert.DoesNotContain("Exception", FlyUntil(() => !Rocket.activeSelf));
+        Assert.Matches(@"^Time Taken: \d+\.\d$", Named<Text>("Time").text);
         Run("wait 0");
         Assert.False(timer.activeSelf || experience.gameObject.activeSelf);
         Run("wait 10.5", "click Continue", "wait 4");
@@ -219,5 +225,6 @@ public class FlightTests : SceneTest
         Run("wait 2");
         Assert.True(timer.activeSelf && experience.gameObject.activeSelf);
         Assert.Equal("XP: 25", experience.text);
+        CultureInfo.CurrentCulture = culture;
     }
 }

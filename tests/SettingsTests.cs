@@ -79,6 +79,13 @@ public class SettingsTests : SceneTest
         Assert.InRange((camera.position.x - x5) / 5, 6, 8);
         Assert.Equal(start.y, camera.position.y);
         Assert.Equal(start.z, camera.position.z);
+
+        // Right to left from x = 40: the camera scrolls on from there, not from -40.
+        new GameObject("Space").AddComponent<SpaceManager>().scrollDirection = ScrollDirection.RightToLeft;
+        Transform second = new GameObject("Camera").AddComponent<CameraMovement>().transform;
+        second.position = new Vector3(40, 0, -100);
+        Run("wait 1");
+        Assert.InRange(second.position.x, 30, 39);
     }
 
     [Fact]

@@ -87,9 +87,11 @@ public class StartTests : SceneTest
         Assert.Equal("-90", Named<InputField>("RotationInput").text);
         Assert.Equal(-90, Named<Slider>("Rotation").value);
 
-        string printed = Run("type ThrustInput");
-        Assert.Contains("Exception: FormatException", printed);
+        string printed = Run("type ThrustInput", "type RotationInput abc");
+        Assert.DoesNotContain("Exception", printed);
         Assert.Equal(12, Named<Slider>("Thrust").value);
+        Assert.Equal("12", Named<InputField>("ThrustInput").text);
+        Assert.Equal("-90", Named<InputField>("RotationInput").text);
     }
 
     [Fact]

@@ -197,47 +197,43 @@ public class FLines : MonoBehaviour
             // After a first step along the start angle, each step adds a pull toward the sink and
             // a push from the source. Both are unit directions divided by the squared distance,
             // and the sum is normalised to one stepSize.
-            float num, num2;
-            Vector3 vector;
-            Vector3 vector2;
+            float sqrDistanceToSink, sqrDistanceFromSource;
+            Vector3 toSink;
+            Vector3 fromSource;
 
             //holds each of the coordinate points between source and sink
             //and on to infinity as points
-            Vector3 vector3 = new Vector3(
-                (float)System.Math.Cos(rotation * 3.14159265359), 
-                (float)System.Math.Sin(rotation * 3.14159265359), 0);
+            Vector3 nextPoint = new Vector3(
+                (float)System.Math.Cos(rotation * System.Math.PI), 
+                (float)System.Math.Sin(rotation * System.Math.PI), 0);
            //ensures that the stepping of the lines from the source to the sink is
            //constant
-            vector3 *= stepSize;
-            vector3 += source;
-            linePoints.Add(vector3);
+            nextPoint *= stepSize;
+            nextPoint += source;
+            linePoints.Add(nextPoint);
 
             //plots the line points from the distance and sinks the vector
             //so that we can  get a line opening outwards to the planet surface
-            int num3 = 2;
+            int pointCount = 2;
             for (; ; )
             {
-                Vector3 vector4 = new Vector3(0f, 0f, 0f);
-                vector = sink - linePoints[num3 - 1];
-                num = vector.sqrMagnitude;
-                vector.Normalize();
-                vector /= num;
-                vector4 += vector;
-                Vector3 vector5 = new Vector3(0f, 0f, 0f);
-                vector2 = linePoints[num3 - 1] - source;
-                num2 = vector2.sqrMagnitude;
-                vector2.Normalize();
-                vector2 /= num2;
-                vector5 += vector2;
-                vector3 = vector4 + vector5;
-                vector3.Normalize();
-                vector3 *= stepSize;
-                vector3 += linePoints[num3 - 1];
-                linePoints.Add(vector3);
-                num3++;
+                toSink = sink - linePoints[pointCount - 1];
+                sqrDistanceToSink = toSink.sqrMagnitude;
+                toSink.Normalize();
+                toSink /= sqrDistanceToSink;
+                fromSource = linePoints[pointCount - 1] - source;
+                sqrDistanceFromSource = fromSource.sqrMagnitude;
+                fromSource.Normalize();
+                fromSource /= sqrDistanceFromSource;
+                nextPoint = toSink + fromSource;
+                nextPoint.Normalize();
+                nextPoint *= stepSize;
+                nextPoint += linePoints[pointCount - 1];
+                linePoints.Add(nextPoint);
+                pointCount++;
                 // Stops once the squared distance to the sink is below 0.4 (about 0.63 units), or
                 // after 100 points if the newest point equals the one four back.
-                if (num < 0.4f || (num3 > 100 && linePoints[num3 - 1] == linePoints[num3 - 5]))
+                if (sqrDistanceToSink < 0.4f || (pointCount > 100 && linePoints[pointCount - 1] == linePoints[pointCount - 5]))
                 {
                     break;
                 }

@@ -5,7 +5,7 @@ public class Attractor : MonoBehaviour
     [SerializeField] float G = 66.74f;
     [SerializeField] Rigidbody rocket;
     Rigidbody pseudoRocket;
-    public bool x = true;
+    public bool attractRocket = true;
 
     Rigidbody rb;
 
@@ -27,7 +27,7 @@ public class Attractor : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (x)
+        if (attractRocket)
             Attract(rocket);
         else
             Attract(pseudoRocket);
@@ -35,19 +35,17 @@ public class Attractor : MonoBehaviour
     }
     void Attract(Rigidbody objToAttract)
     {
-        Rigidbody rbToAttract = objToAttract;
-
-        Vector3 direction = rb.position - rbToAttract.position;
+        Vector3 direction = rb.position - objToAttract.position;
         float distance = direction.magnitude;
 
         // Example: G 66.74, masses 1 and 1, distance 10 gives 0.6674. Distance must be nonzero.
-        float forceMagnitude = G * (rb.mass * rbToAttract.mass) / Mathf.Pow(distance, 2);
+        float forceMagnitude = G * (rb.mass * objToAttract.mass) / Mathf.Pow(distance, 2);
 
         Vector3 force = direction.normalized * forceMagnitude;
 
         // Adds a constant 1 unit/s² along the body's own up axis on every physics step.
-        rbToAttract.AddForce(objToAttract.transform.up, ForceMode.Acceleration);
-        rbToAttract.AddForce(force, ForceMode.Acceleration);
+        objToAttract.AddForce(objToAttract.transform.up, ForceMode.Acceleration);
+        objToAttract.AddForce(force, ForceMode.Acceleration);
 
     }
 }

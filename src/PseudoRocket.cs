@@ -34,7 +34,7 @@ public class PseudoRocket : MonoBehaviour
         // While the probe flies the attractors pull it instead of the rocket.
         foreach (Attractor attractor in attractors)
         {
-            attractor.x = false;
+            attractor.attractRocket = false;
         }
 
         transform.rotation = rocket.transform.rotation;
@@ -54,7 +54,7 @@ public class PseudoRocket : MonoBehaviour
         _addThrust = false;
         foreach (Attractor attractor in attractors)
         {
-            attractor.x = true;
+            attractor.attractRocket = true;
         }
         rocket.enabled = true;
         canvasManager.ToggleOtherButtons(true);

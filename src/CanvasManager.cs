@@ -167,7 +167,7 @@ public class CanvasManager : MonoBehaviour
 
         // "Up" is one full menu height above its anchor, which hides the menu off-screen; "down"
         // (zero) is its shown position.
-        menuPosUp = new Vector2(0, menu.GetComponent<RectTransform>().rect.height);
+        menuPosUp = new Vector2(0, menu.rect.height);
         menuPosDown = Vector2.zero;
         menu.anchoredPosition = menuPosUp;
     }
@@ -177,7 +177,7 @@ public class CanvasManager : MonoBehaviour
         controlPosUp = Vector2.zero;
         // The control panel hides by sliding down by the menu's height, not its own, so SetMenuPos
         // must run first.
-        controlPosDown = new Vector2(0, -menu.GetComponent<RectTransform>().rect.height);
+        controlPosDown = new Vector2(0, -menu.rect.height);
 
         controlPanel.anchoredPosition = controlPosDown;
     }
@@ -269,9 +269,9 @@ public class CanvasManager : MonoBehaviour
     /// <summary>
     /// Called from slider events: 0 means thrust, 1 means rotation, and other values do nothing.
     /// </summary>
-    public void SetTextFromSlider(int x)
+    public void SetTextFromSlider(int control)
     {
-        switch (x)
+        switch (control)
         {
             case 0:
                 // The text comparison avoids resetting the trajectory when the value is unchanged.
@@ -301,9 +301,9 @@ public class CanvasManager : MonoBehaviour
     /// <summary>
     /// Called from input-field events; empty or non-numeric text gives the slider's value back.
     /// </summary>
-    public void SetSliderValueFromText(int x)
+    public void SetSliderValueFromText(int control)
     {
-        switch (x)
+        switch (control)
         {
             case 0:
                 if (!float.TryParse(_thrustText.text, out _))

@@ -144,7 +144,7 @@ public class FocusOnPlanet : MonoBehaviour
         planetsController.DisableFocusOnPlanet();
         canvasManager.LaunchInteractive(!value, !value);
         planetsController.ToggleLaunchpads(!value);
-        // focus is never set back to false in the shown code.
+        // DisableFocusOnPlanet above clears focus on every planet, so only focusing sets it again.
         if (value)
         {
             focus = true;

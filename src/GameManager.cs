@@ -239,7 +239,6 @@ public class GameManager : MonoBehaviour
 
     public void SetVariableObjects()
     {
-        spaceStations = null;
         spaceStations = FindObjectsOfType<Station>();
     }
    
@@ -254,9 +253,7 @@ public class GameManager : MonoBehaviour
         {   
             if(!station.rocketLanded)
             {
-                // Flips true to false; it is only reached once, because of the break, so it acts
-                // as an assignment to false.
-                levelCompleted = !levelCompleted;
+                levelCompleted = false;
                 break;
             }
         }

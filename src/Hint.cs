@@ -72,14 +72,13 @@ public class Hint : MonoBehaviour
             trajectoryHintBtn.interactable = false;
 
             pseudoRocket.transform.position = rocket.transform.position;
-            pseudoRocket.transform.parent = rocket.transform.parent.transform;
+            pseudoRocket.transform.parent = rocket.transform.parent;
             pseudoRocket.transform.localScale = rocket.transform.localScale;
 
             // The real rocket's script is disabled while the preview flies.
-            rocket.GetComponent<Rocket>().enabled = false;
+            rocket.enabled = false;
 
 
-            pseudoScript.attractors = null;
             // Attractors are re-read each time because the set of active planets changes per
             // level.
             pseudoScript.attractors = FindObjectsOfType<Attractor>();

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 9 to 15 and 22: launch, landing, retry, the black hole, the wormhole, the last level,
+// Launch, landing, retry, the black hole, the wormhole, the last level,
 // skipping, the score board. Aims from player/Scene.cs's top comment.
 public class FlightTests : SceneTest
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 16 to 21: hint mode, the trajectory and field-line hints, planet focus, the how-to and
+// Hint mode, the trajectory and field-line hints, planet focus, the how-to and
 // learn-more panels, the mission text.
 public class HintTests : SceneTest
 {

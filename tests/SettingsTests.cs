@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 3, 4 and 23 to 27: the saved settings, sound, and the background's looks.
+// The saved settings, sound, and the background's looks.
 public class SettingsTests : SceneTest
 {
     static AudioSource Source(string clip)

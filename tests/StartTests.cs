@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1, 2, 5, 6, 7 and 8: the menu, the level intro, aiming.
+// The menu, the level intro, aiming.
 public class StartTests : SceneTest
 {
     public StartTests() : base(tutorial: true) { }
